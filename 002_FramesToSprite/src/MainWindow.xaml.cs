@@ -255,7 +255,8 @@ namespace FramesToSprite
                     temp.Height = Convert.ToInt32(item.ChildNodes[4].InnerText);
                 }
 
-                temp.Path = item.ChildNodes[5].InnerText;
+                // Path is the last child in both formats.
+                temp.Path = item.LastChild.InnerText;
 
                 dataHolder.Add(temp);
             }
