@@ -213,7 +213,7 @@ namespace FilenameRetrival
             }
 
             /* output file */
-            xmlDoc.Save(Directory.GetCurrentDirectory() + data.folderPath + '\\' + (data.outputXMLFileName != string.Empty ? data.outputXMLFileName : "new") + ".xml");
+            xmlDoc.Save(Directory.GetCurrentDirectory() + data.folderPath + Path.DirectorySeparatorChar + (data.outputXMLFileName != string.Empty ? data.outputXMLFileName : "new") + ".xml");
         }
     }
 }
