@@ -97,7 +97,9 @@ namespace FilenameRetrival
                     {
                         ++i;
                         tags[(int)DataType.FOLDER_PATH] = false;
-                        data.folderPath = args[i];
+                        // read under the current directory with or without a leading separator;
+                        // a Windows path with a drive is kept whole by Path.Combine
+                        data.folderPath = args[i].TrimStart('/', '\\');
                     }
 
                     // searches for files
@@ -154,7 +156,7 @@ namespace FilenameRetrival
             if (data.type == SearchType.FILES)
             {
                 /* getting all files */
-                List<string> files = Directory.GetFiles(Directory.GetCurrentDirectory() + data.folderPath).ToList();
+                List<string> files = Directory.GetFiles(Path.Combine(Directory.GetCurrentDirectory(), data.folderPath)).ToList();
 
                 /* keeps every file when no extensions were given, *
                  * otherwise only those with a matching extension  */
@@ -176,7 +178,7 @@ namespace FilenameRetrival
             else
             {
                 /* getting folder */
-                List<string> files = Directory.GetDirectories(Directory.GetCurrentDirectory() + data.folderPath).ToList();
+                List<string> files = Directory.GetDirectories(Path.Combine(Directory.GetCurrentDirectory(), data.folderPath)).ToList();
 
 
                 Console.WriteLine("Finding folders...");
@@ -213,7 +215,7 @@ namespace FilenameRetrival
             }
 
             /* output file */
-            xmlDoc.Save(Directory.GetCurrentDirectory() + data.folderPath + Path.DirectorySeparatorChar + (data.outputXMLFileName != string.Empty ? data.outputXMLFileName : "new") + ".xml");
+            xmlDoc.Save(Path.Combine(Directory.GetCurrentDirectory(), data.folderPath, (data.outputXMLFileName != string.Empty ? data.outputXMLFileName : "new") + ".xml"));
         }
     }
 }

@@ -71,10 +71,12 @@ namespace FilenameRetrival.Tests
             AssertXml("out.xml", "Files", "a.png", "b.jpg");
         }
 
-        [Fact]
-        public void Folders_WritesSubFolderNamesIntoNewXml()
+        [Theory]
+        [InlineData("/sub")]
+        [InlineData("sub")]
+        public void Folders_WritesSubFolderNamesIntoNewXml(string folder)
         {
-            Run("-l", "/sub", "-fo");
+            Run("-l", folder, "-fo");
 
             AssertXml("new.xml", "Folders", "frames", "icons");
         }

@@ -99,12 +99,13 @@ namespace FramesToSprite
 
         private void updateSpBtn_Click(object sender, RoutedEventArgs e)
         {
-            // A non-numeric box throws here, before any item is changed, so a bad entry never
-            // leaves the selection half updated.
-            int xFrames = Convert.ToInt32(xFramesBox.Text);
-            int yFrames = Convert.ToInt32(yFramesBox.Text);
-            int width = Convert.ToInt32(widthBox.Text);
-            int height = Convert.ToInt32(heightBox.Text);
+            // An empty or non-numeric box stops here, before any item is changed, so a bad entry
+            // never leaves the selection half updated.
+            if (!int.TryParse(xFramesBox.Text, out int xFrames) || !int.TryParse(yFramesBox.Text, out int yFrames)
+                || !int.TryParse(widthBox.Text, out int width) || !int.TryParse(heightBox.Text, out int height))
+            {
+                return;
+            }
 
             // With several items selected, the same four values are written to every selected
             // item.
