@@ -126,8 +126,7 @@ namespace FilenameRetrival
                             while((i + 1) < args.Count() && !args[(i + 1)].Contains("-"))
                             {
                                 ++i;
-                                var n = args[i];
-                                data.types.Add(n);
+                                data.types.Add(args[i]);
                             }
                     }
 
@@ -178,11 +177,11 @@ namespace FilenameRetrival
             else
             {
                 /* getting folder */
-                List<string> files = Directory.GetDirectories(Path.Combine(Directory.GetCurrentDirectory(), data.folderPath)).ToList();
+                List<string> folders = Directory.GetDirectories(Path.Combine(Directory.GetCurrentDirectory(), data.folderPath)).ToList();
 
 
                 Console.WriteLine("Finding folders...");
-                foreach (string s in files)
+                foreach (string s in folders)
                 {
                     // GetFileName on a directory path returns the last folder name.
                     oData.names.Add(Path.GetFileName(s));
@@ -195,9 +194,6 @@ namespace FilenameRetrival
         {
             /* creating XML file */
             XmlDocument xmlDoc = new XmlDocument();
-            // This is null here because the document has no root yet; the root is mainElement.
-            XmlElement root = xmlDoc.DocumentElement;
-
 
             /* main element for xml */
             XmlElement mainElement = xmlDoc.CreateElement(string.Empty, (data.type == SearchType.FILES) ? "Files" : "Folders", string.Empty);
