@@ -143,10 +143,10 @@ namespace FramesToSprite
             saveFileDialog.DefaultExt = ".xml";
             saveFileDialog.Filter = "XML Files (*.xml)|*.xml";
 
-            bool? test = saveFileDialog.ShowDialog();
+            bool? result = saveFileDialog.ShowDialog();
             string saveFileName = saveFileDialog.FileName;
 
-            if (test == true)
+            if (result == true)
             {
                 spriteNameBlock.Text = saveFileName;
                 ActualExport(saveFileName);
@@ -216,16 +216,16 @@ namespace FramesToSprite
 
         private void Import(object sender, RoutedEventArgs e)
         {
-            OpenFileDialog sf = new OpenFileDialog();
+            OpenFileDialog openFileDialog = new OpenFileDialog();
 
-            sf.DefaultExt = ".xml";
-            sf.Filter = "XML Files (*.xml)|*.xml";
+            openFileDialog.DefaultExt = ".xml";
+            openFileDialog.Filter = "XML Files (*.xml)|*.xml";
 
-            var test = sf.ShowDialog();
+            var result = openFileDialog.ShowDialog();
 
-            if (test == true)
+            if (result == true)
             {
-                ActualImport(sf.FileName);
+                ActualImport(openFileDialog.FileName);
             }
 
         }
